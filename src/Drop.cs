@@ -14,6 +14,11 @@ public class Drop : MonoBehaviour
 
     public AudioEvent dropPassThroughAudio;
 
+    private void Awake()
+    {
+        GameManager.Instance.dropCount++;
+    }
+
     private void Update()
     {
         // Pressing P turns every active drop into urine.
