@@ -76,7 +76,7 @@ public static class Program
             case Text x: return $"text=\"{x.text}\" size={x.fontSize} {x.color}";
             case AudioSource a: return a.isPlaying ? "playing " + a.clip.name : "idle";
             case Animation a: return a.playing == null ? null : "anim=" + a.playing;
-            case Animator a: return string.Join(",", a.parameters.Select(p => p.Key + "=" + p.Value));
+            case Animator a when a.parameters.Count > 0: return string.Join(",", a.parameters.Select(p => p.Key + "=" + p.Value));
             case ParticleSystem p: return p.isPlaying ? "particles" : null;
             case Player p: return $"player scale={p.transform.localScale.x:0.00}{off}";
             case GameManager g: return $"drops={g.dropCount} paused={g.gamePaused}";

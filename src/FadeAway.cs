@@ -21,6 +21,7 @@ internal class FadeAway : MonoBehaviour
         if(timer >= 3f)
         {
             FadeOut();
+            enabled = false;
         }
     }
 
