@@ -12,9 +12,8 @@ public class OrbLavitation : MonoBehaviour
     void Update()
     {
         timer += Time.deltaTime;
-        // The speed scales with world height. At y = 2 the orb rises at 7 units/s, so higher orbs
-        // move faster.
-        float distance = transform.position.y + maxDistance ;
+        // The speed is the height left below maxDistance, so the orb slows as it nears y = 5.
+        float distance = maxDistance - transform.position.y;
         
         if(!direction)
         {
@@ -32,7 +31,7 @@ public class OrbLavitation : MonoBehaviour
         if(direction)
         {
             transform.Translate(0f, distance * Time.deltaTime, 0f);
-            if(timer <= looptime)
+            if(timer >= looptime)
             {
                 direction = !direction;
                 timer = 0;

@@ -216,6 +216,7 @@ public class Player : MonoBehaviour
             // Carrying raises the player's mass from 10 to 15; ReleaseTubeEnd restores 10.
             rb2d.mass = 15;
             if (_tubeEndFocus !=  null) _tubeEndFocus.Overlay.ManageOverlay(false);
+            _tubeEndFocus = null;
         }
     }
 
@@ -239,6 +240,7 @@ public class Player : MonoBehaviour
         Connector searchConnector = SearchConnector();
         if (searchConnector != null) {
             if (_connectorFocus != null) _connectorFocus.Overlay.ManageOverlay(false);
+            _connectorFocus = null;
             carriedRb2d.GetComponent<TubeEnd>().AttachToConnector(searchConnector);
             pipeConnectAudio.Post(this.gameObject);
         }

@@ -54,8 +54,9 @@ public class PlayerMovement : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Space)  && Physics.Raycast(new Vector3(transform.position.x, transform.position.y + 0.1f, transform.position.z), Vector3.down, 0.3f))
         {
             transform.SetParent(null);
-            // The impulse depends on frame time: 30 × 100 × 1/60 gives 50 at 60 fps.
-            rigidBody.AddForce(Vector3.up * jumpForce * 100 * Time.deltaTime, ForceMode.Impulse);
+            // The impulse uses the fixed physics step, not the frame time, so the jump is the same at
+            // any frame rate.
+            rigidBody.AddForce(Vector3.up * jumpForce * 100 * Time.fixedDeltaTime, ForceMode.Impulse);
 
         }
 

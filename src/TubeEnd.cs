@@ -77,6 +77,7 @@ public class TubeEnd : MonoBehaviour
                 rb2d.velocity = direction.normalized * Time.deltaTime * 50 * distance;
             }
             else {
+                rb2d.velocity = Vector2.zero;
                 closeEnough = true;
             }
 
@@ -92,6 +93,7 @@ public class TubeEnd : MonoBehaviour
                 rb2d.angularVelocity = -10 * angle;
             }
             else {
+                rb2d.angularVelocity = 0;
                 rotateEnough = true;
             }
 

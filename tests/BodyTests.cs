@@ -133,6 +133,20 @@ public class BodyTests
     }
 
     [Fact]
+    public void AnEndTurnedIntoLineHoldsItsAngleWhileItGlidesIn()
+    {
+        Play.Start("Body");
+        TubeEnd end = Play.Find<TubeEnd>("TubeEnd");
+        end.transform.Rotate(new Vector3(0, 0, 10));
+        end.AttachToConnector(Play.Find<Connector>("EntryConnector"));
+        World.Run(0.3f);
+        Vector3 turned = end.transform.rotation * Vector3.up;
+        World.Run(0.6f);
+        Assert.False(end.canBeGrabed);
+        Assert.True(turned == end.transform.rotation * Vector3.up);
+    }
+
+    [Fact]
     public void EndReleasedAwayFromAFreeConnectorIsJustLetGo()
     {
         Player player = Join();

@@ -49,7 +49,12 @@ public class OrbsMenuTests
     {
         Transform player = Start();
         World.Run(0.5f);
-        Assert.True(Play.Find("Orb2Glow").transform.position.y > 1);
+        Transform glow = Play.Find("Orb2Glow").transform;
+        Assert.True(glow.position.y > 1);
+        World.Run(1);
+        float top = glow.position.y;
+        World.Run(1.5f);
+        Assert.True(glow.position.y < top - 2);
         player.position = new Vector3(0, 0, 6);
         World.Step();
         Assert.Null(Play.Find("Orb1"));

@@ -27,7 +27,7 @@ namespace Jalrevia
 
 		/// <summary>
 		/// Runs in edit mode too, so the manager is initialised in the editor; a non-instance
-		/// re-runs the duplicate check.
+		/// re-runs the duplicate check and initialises the manager if it becomes the instance.
 		/// </summary>
 		void OnEnable()
 		{
@@ -39,6 +39,10 @@ namespace Jalrevia
 			else
 			{
 				Awake();
+				if (Instance == this)
+				{
+					AudioManager.Instance.Init(this);
+				}
 			}
 		}
 	}

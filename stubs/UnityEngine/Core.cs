@@ -257,6 +257,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => World.deltaTime;
+        public static float fixedDeltaTime => World.deltaTime;
         public static float time => (float)World.time;
         public static int frameCount => World.frame;
     }
