@@ -60,14 +60,14 @@ public class ClockTests
     }
 
     [Fact]
-    public void CaldabexAScrubShuttlesBetweenStartAndTarget()
+    public void ShuttleMovementGoesBetweenStartAndTarget()
     {
         Start();
-        Transform scrub = Play.Find("Scrub").transform;
+        Transform shuttle = Play.Find("Shuttle").transform;
         float[] heights = Enumerable.Range(0, 240).Select(i =>
         {
             World.Step();
-            return scrub.position.y;
+            return shuttle.position.y;
         }).ToArray();
         int top = System.Array.IndexOf(heights, heights.Max());
         Assert.Equal(5, heights[top], 4);

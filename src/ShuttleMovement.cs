@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// This shuttles between its Start position and target at speed units per second.
 /// </summary>
-public class CaldabexAScrub : MonoBehaviour
+public class ShuttleMovement : MonoBehaviour
 {
 
     Vector3 startPos;
