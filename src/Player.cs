@@ -203,7 +203,6 @@ public class Player : MonoBehaviour
     /// detached before being jointed to the player.
     /// </summary>
     void GrabTubeEnd() {
-        Collider2D[] searching = Physics2D.OverlapCircleAll((Vector2)transform.position, 1.5f, LayerMask.GetMask("TubeEnds"));
         carriedRb2d = SearchTubeEnd();
 
         if (carriedRb2d != null) {
@@ -221,7 +220,7 @@ public class Player : MonoBehaviour
     }
 
     Rigidbody2D SearchTubeEnd() {
-        Collider2D[] searching = Physics2D.OverlapCircleAll((Vector2)transform.position, 1.5f, LayerMask.GetMask("TubeEnds"));
+        Collider2D[] searching = Physics2D.OverlapCircleAll(transform.position, 1.5f, LayerMask.GetMask("TubeEnds"));
         if (searching.Length != 0)
         {
             // Ends still sliding into a connector report canBeGrabed false and cannot be taken.
@@ -236,7 +235,6 @@ public class Player : MonoBehaviour
     /// the player lets go.
     /// </summary>
     void ReleaseTubeEnd() {
-        Collider2D[] searching = Physics2D.OverlapCircleAll((Vector2)carriedRb2d.transform.position, 1.2f, LayerMask.GetMask("Connectors"));
         Connector searchConnector = SearchConnector();
         if (searchConnector != null) {
             if (_connectorFocus != null) _connectorFocus.Overlay.ManageOverlay(false);
@@ -251,7 +249,7 @@ public class Player : MonoBehaviour
 
     Connector SearchConnector() {
         // Searches around the carried end, so it must only be called while carriedRb2d is set.
-        Collider2D[] searching = Physics2D.OverlapCircleAll((Vector2)carriedRb2d.transform.position, 1.2f, LayerMask.GetMask("Connectors"));
+        Collider2D[] searching = Physics2D.OverlapCircleAll(carriedRb2d.transform.position, 1.2f, LayerMask.GetMask("Connectors"));
         if (searching.Length != 0)
         {
             if (!searching[0].GetComponent<Connector>().isConnected)
