@@ -27,7 +27,7 @@ public class DropGenerator : MonoBehaviour
                 for (int i = 0; i < 60; i++)
                 {
                     Instantiate(dropToSpawn, transform.position, Quaternion.identity).GetComponent<Drop>().SetType(Drop.Type.water);
-                    yield return new WaitForSeconds(0.2f); ;
+                    yield return new WaitForSeconds(0.2f);
                 }
             }
 
@@ -36,7 +36,7 @@ public class DropGenerator : MonoBehaviour
                 for (int i = 0; i < 60; i++)
                 {
                     Instantiate(dropToSpawn, transform.position, Quaternion.identity).GetComponent<Drop>().SetType(Drop.Type.alcool);
-                    yield return new WaitForSeconds(0.2f); ;
+                    yield return new WaitForSeconds(0.2f);
                 }
             }
 
@@ -45,7 +45,7 @@ public class DropGenerator : MonoBehaviour
                 for (int i = 0; i < 60; i++)
                 {
                     Instantiate(dropToSpawn, transform.position, Quaternion.identity).GetComponent<Drop>().SetType(Drop.Type.food);
-                    yield return new WaitForSeconds(0.2f); ;
+                    yield return new WaitForSeconds(0.2f);
                 }
             }
 

@@ -36,7 +36,7 @@ public class Movement : MonoBehaviour
         float xAxis = Input.GetAxis("Horizontal");
 
         // Below 0.1 the run animation stops, but that small axis value still moves the body.
-        if (Mathf.Abs(xAxis) < 0.1f && Mathf.Abs(xAxis) < 0.1f)
+        if (Mathf.Abs(xAxis) < 0.1f)
         {
             playerAnimation.IsRunnig(false);
         }

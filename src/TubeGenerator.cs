@@ -48,7 +48,6 @@ public class TubeGenerator : MonoBehaviour
         }
         FixedJoint2D fixedJoint2D = currentGameObject.AddComponent<FixedJoint2D>();
         fixedJoint2D.connectedBody = startEnd.GetComponent<Rigidbody2D>();
-        fixedJoint2D.connectedBody = startEnd.GetComponent<Rigidbody2D>();
         // The second end is spawned at the origin and moved only once the last section's position
         // is known.
         startEnd.transform.position = currentPosition - new Vector3(0, 0.194f, 0);
