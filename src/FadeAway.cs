@@ -18,7 +18,7 @@ internal class FadeAway : MonoBehaviour
     private void Update()
     {
         timer += Time.deltaTime;
-        if(timer >= 3f)
+        if(timer >= fadeOutTime)
         {
             FadeOut();
             enabled = false;
