@@ -33,7 +33,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J1_PlayerDoesNothingUntilTakeCableThenGrowsAndMoves()
+    public void PlayerDoesNothingUntilTakeCableThenGrowsAndMoves()
     {
         Play.Start("Body");
         Player player = Play.Find<Player>("Player");
@@ -52,7 +52,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J2_DiagonalsAreNoFasterAndDashSpeedsUp()
+    public void DiagonalsAreNoFasterAndDashSpeedsUp()
     {
         Rigidbody2D body = Join().GetComponent<Rigidbody2D>();
         Play.Pad.SetAxis("Horizontal", -1);
@@ -87,7 +87,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J3_TubeIsBuiltDownwardAndBothEndsListEveryBody()
+    public void TubeIsBuiltDownwardAndBothEndsListEveryBody()
     {
         Play.Start("Body");
         TubeEnd first = Play.Find<TubeEnd>("TubeEnd"), second = Play.Find<TubeEnd>("TubeEnd(Clone)");
@@ -99,7 +99,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J4_GrabCarryPlugAndUnplug()
+    public void GrabCarryPlugAndUnplug()
     {
         Player player = Join();
         TubeEnd end = Play.Find<TubeEnd>("TubeEnd(Clone)");
@@ -166,7 +166,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J5_PullingPastBreakForceTearsTheTubeDown()
+    public void PullingPastBreakForceTearsTheTubeDown()
     {
         Player player = Join();
         TubeEnd plugged = Play.Find<TubeEnd>("TubeEnd"), carried = Play.Find<TubeEnd>("TubeEnd(Clone)");
@@ -186,7 +186,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J6_DropsSpawnConvertAlongTheChainsAndPassOnlyOpenConnectors()
+    public void DropsSpawnConvertAlongTheChainsAndPassOnlyOpenConnectors()
     {
         Play.Start("Body");
         World.Run(12);
@@ -226,7 +226,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J7_CollectorScoresUrineAndDoublePoopAndRemovesEveryDrop()
+    public void CollectorScoresUrineAndDoublePoopAndRemovesEveryDrop()
     {
         Play.Start("Body");
         Text score = Play.Find<Text>("Score");
@@ -241,7 +241,7 @@ public class BodyTests
     }
 
     [Fact]
-    public void J8_AudioTestKeysPostTheirEvents()
+    public void AudioTestKeysPostTheirEvents()
     {
         Play.Start("Body");
         Input.PressKey(KeyCode.Alpha1);

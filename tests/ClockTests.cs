@@ -18,7 +18,7 @@ public class ClockTests
     }
 
     [Fact]
-    public void J9_RunsUpToFiveAndJumpsTwiceUntilItLandsOnFloor()
+    public void RunsUpToFiveAndJumpsTwiceUntilItLandsOnFloor()
     {
         Movement movement = Start().GetComponent<Movement>();
         Input.SetAxis("Horizontal", 1);
@@ -39,7 +39,7 @@ public class ClockTests
     }
 
     [Fact]
-    public void J10_PlatformTurnsBackAfterItsPauseAndCarriesThePlayer()
+    public void PlatformTurnsBackAfterItsPauseAndCarriesThePlayer()
     {
         Transform player = Start().transform;
         FloorMoving2D platform = Play.Find<FloorMoving2D>("Platform");
@@ -75,7 +75,7 @@ public class ClockTests
     }
 
     [Fact]
-    public void J11_CameraScrollsRightFasterEveryTenSeconds()
+    public void CameraScrollsRightFasterEveryTenSeconds()
     {
         Object.Destroy(Start().GetComponent<MeshRenderer>());
         Transform camera = Play.Find("Main Camera").transform;
@@ -89,7 +89,7 @@ public class ClockTests
     }
 
     [Fact]
-    public void J12_MissileAfterFourSecondsThenEveryFourExplodesOnFloor()
+    public void MissileAfterFourSecondsThenEveryFourExplodesOnFloor()
     {
         Object.Destroy(Start().GetComponent<MeshRenderer>());
         World.Run(3.9f);
@@ -103,7 +103,7 @@ public class ClockTests
     }
 
     [Fact]
-    public void J13_DeathColliderAndLeavingTheViewReload2DClock()
+    public void DeathColliderAndLeavingTheViewReload2DClock()
     {
         GameObject player = Start();
         Object.Destroy(player.GetComponent<MeshRenderer>());

@@ -12,7 +12,7 @@ public class OrbsMenuTests
     }
 
     [Fact]
-    public void J14_WalkSprintJumpWhenGroundedLookAndFreezeWhilePaused()
+    public void WalkSprintJumpWhenGroundedLookAndFreezeWhilePaused()
     {
         Transform player = Start();
         FloorMoving platform = Play.Find<FloorMoving>("Platform");
@@ -45,7 +45,7 @@ public class OrbsMenuTests
     }
 
     [Fact]
-    public void J15_TwoOrbsThenSceneTwoLoadsTwoSecondsLater()
+    public void TwoOrbsThenSceneTwoLoadsTwoSecondsLater()
     {
         Transform player = Start();
         World.Run(0.5f);
@@ -69,7 +69,7 @@ public class OrbsMenuTests
     }
 
     [Fact]
-    public void J16_ObjectivePausesUntilResumeAndTheHintShowsOnEntry()
+    public void ObjectivePausesUntilResumeAndTheHintShowsOnEntry()
     {
         Transform player = Start();
         player.position = new Vector3(0, 0, 3);
@@ -87,7 +87,7 @@ public class OrbsMenuTests
     }
 
     [Fact]
-    public void J17_HittingTheDeathTriggerReloadsTheLevel()
+    public void HittingTheDeathTriggerReloadsTheLevel()
     {
         Transform player = Start();
         GameManager lost = GameManager.Instance;
@@ -98,7 +98,7 @@ public class OrbsMenuTests
     }
 
     [Fact]
-    public void J18_MenuButtonsLoadScenesAndQuitAndLabelsHover()
+    public void MenuButtonsLoadScenesAndQuitAndLabelsHover()
     {
         Scenes.Start("MainMenu");
         Cursor.visible = false;
@@ -122,7 +122,7 @@ public class OrbsMenuTests
     }
 
     [Fact]
-    public void J19_TitleFadesToClearAfterThreeSecondsAndMusicSurvivesALoad()
+    public void TitleFadesToClearAfterThreeSecondsAndMusicSurvivesALoad()
     {
         Play.Start("MainMenu");
         Text title = Play.Find<Text>("Title");
