@@ -32,17 +32,13 @@ namespace Jalrevia
 		void OnEnable()
 		{
 			settings = AudioManagerSettings.Instance;
+			if (Instance != this)
+			{
+				Awake();
+			}
 			if (Instance == this)
 			{
 				AudioManager.Instance.Init(this);
-			}
-			else
-			{
-				Awake();
-				if (Instance == this)
-				{
-					AudioManager.Instance.Init(this);
-				}
 			}
 		}
 	}
